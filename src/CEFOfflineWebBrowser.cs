@@ -65,7 +65,7 @@ namespace FTM.UI.Common.CEF
             // Assumes that the token may be cancelled in order to interrupt the process. In that case,
             // a TaskCanceledException is generated with the specified CancellationToken.
 
-            cancellationToken.Register(() => tcs?.TrySetCanceled());
+            cancellationToken.Register(() => tcs?.TrySetCanceled(cancellationToken));
 
             // Declared before assignment so the lambda can unsubscribe itself.
             EventHandler<LoadingStateChangedEventArgs> handler = null;

@@ -117,14 +117,14 @@ namespace FTM.UI.Common.CEF
             return
                 !(scheme.Equals("javascript")
                 || uri.ToString().StartsWith(@"about:", StringComparison.OrdinalIgnoreCase)
-                || IsFileUrl(uri.ToString()));
+                || IsFileUrl(uri.AbsolutePath));
         }
 
         private static bool IsFileUrl(string url)
         {
             var fileExtensions = new string[] { ".exe", ".zip", ".pdf", ".doc", ".xls", ".ppt", ".ocx", ".cab" };
-            // The match is on the end of the whole URL, so a file URL followed by a query string
-            // is not caught.
+            // The match is on the end of the URL's path, so a query string after the file name
+            // does not hide it.
             return fileExtensions.Any(ext => url.EndsWith(ext, StringComparison.OrdinalIgnoreCase));
         }
 
