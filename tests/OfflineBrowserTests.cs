@@ -32,6 +32,7 @@ namespace FTM.UI.Common.Tests
             await processing;
 
             Assert.True(offlineBrowser.IsDisposed);
+            Assert.Null(server.Requests[0].UserAgent);
             Assert.Equal("id=1", await CookieSentToNextLoad(server));
         }
 
@@ -54,10 +55,9 @@ namespace FTM.UI.Common.Tests
         [Fact]
         public async Task ACancelledProcessURLCarriesItsToken()
         {
-            using var server = new TestServer();
             var token = new CancellationToken(true);
 
-            var cancelled = await Assert.ThrowsAsync<TaskCanceledException>(() => new CEFOfflineWebBrowser().ProcessURL(server.Url, token));
+            var cancelled = await Assert.ThrowsAsync<TaskCanceledException>(() => new CEFOfflineWebBrowser().ProcessURL("about:blank", token));
             Assert.Equal(token, cancelled.CancellationToken);
         }
     }

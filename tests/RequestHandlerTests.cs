@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using CefSharp;
-using CefSharp.OffScreen;
 using FTM.UI.Common.CEF;
 using Xunit;
 
@@ -37,17 +36,6 @@ namespace FTM.UI.Common.Tests
 
             Assert.Equal(rewritten != null, new CEFResourceRequestHandler().OnResourceResponse(null, null, null, request, null));
             Assert.Equal(rewritten ?? url, request.Url);
-        }
-
-        [Fact]
-        public void UserAgentIsLeftAloneWithoutAnOverride()
-        {
-            foreach (var browser in new[] { new ChromiumWebBrowser(), new MyChromiumWebBrowser { OverriddenUserAgent = "" } })
-            {
-                var request = new Request { Url = "https://example.com/" };
-                new CEFResourceRequestHandler().OnBeforeResourceLoad(browser, null, null, request, null);
-                Assert.Empty(request.Headers);
-            }
         }
 
         [Fact]

@@ -1,5 +1,5 @@
-// Stand-in for CefSharp's off-screen browser (see README.md): no renderer. A load is a main-frame
-// HTTP GET through the request handlers, with the shared cookie store, following redirects by hand.
+// Stand-in for CefSharp's off-screen browser (see README.md): no renderer; a load is an HTTP GET
+// through the request handlers.
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -10,12 +10,11 @@ namespace CefSharp.OffScreen
     public class ChromiumWebBrowser : IWebBrowser, IDisposable
     {
         const int MaxHops = 20;
-        static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = Cef.Cookies });
-        readonly CancellationTokenSource _disposed = new CancellationTokenSource();
+        static readonly HttpClient Http = new(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = Cef.Cookies });
+        readonly CancellationTokenSource _disposed = new();
 
         /// <summary>
-        /// Starts CEF. As in CEF, the load starts a moment after this returns, once the caller has
-        /// set its handlers.
+        /// As in CEF, the load starts a moment after this returns.
         /// </summary>
         public ChromiumWebBrowser(string address = "", BrowserSettings browserSettings = null, RequestContext requestContext = null)
         {
@@ -72,16 +71,11 @@ namespace CefSharp.OffScreen
             LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs { IsLoading = false });
         }
 
-        public void Dispose()
-        {
-            _disposed.Cancel();
-        }
+        public void Dispose() => _disposed.Cancel();
 
         class RequestCallback : IRequestCallback
         {
-            public void Continue(bool allow)
-            {
-            }
+            public void Continue(bool allow) { }
         }
     }
 }
