@@ -29,6 +29,8 @@ namespace CefSharp.OffScreen
 
         public IRequestHandler RequestHandler { get; set; }
 
+        public JavascriptObjectRepository JavascriptObjectRepository { get; } = new();
+
         async Task Load(string address)
         {
             LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs { IsLoading = true });
