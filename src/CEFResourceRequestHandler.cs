@@ -138,7 +138,7 @@ namespace FTM.UI.Common.CEF
 
         public bool OnProtocolExecution(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame, IRequest request)
         {
-            return true;
+            return false;
         }
 
         protected virtual void Dispose()

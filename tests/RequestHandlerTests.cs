@@ -64,5 +64,14 @@ namespace FTM.UI.Common.Tests
             Assert.Equal("FTM/1", request.Headers["User-Agent"]);
             Assert.Equal("https://ancestry.com/search", request.Url);
         }
+
+        [Fact]
+        public void ExternalProtocolsAreNotHandedToTheSystem()
+        {
+            var request = new Request { Url = "mailto:a@example.com" };
+
+            Assert.False(new CEFResourceRequestHandler().OnProtocolExecution(null, null, null, request));
+            Assert.False(new CEFResourceRequestHandlerForPreconditionURL().OnProtocolExecution(null, null, null, request));
+        }
     }
 }
