@@ -28,25 +28,31 @@ namespace FTM.UI.Common.CEF
         /// </summary>
         public async Task ProcessURL(string url, CancellationToken cancellationToken)
         {
-            // IsDisposed reads false only while a load is in progress, and true again once the
-            // page has loaded and cookies are flushed.
+            // IsDisposed reads false only while a load is in progress, and true again once it
+            // ends: loaded with cookies flushed, cancelled or failed.
             _isDisposed = false;
-            var requestContextSettings = new RequestContextSettings
+            try
             {
-                CachePath = Path.Combine(Utils.GetAppUserSettingsRootPath(), GlobalStrings.CEFCachePath)
-            };
+                var requestContextSettings = new RequestContextSettings
+                {
+                    CachePath = Path.Combine(Utils.GetAppUserSettingsRootPath(), GlobalStrings.CEFCachePath)
+                };
 
-            var browserSettings = new BrowserSettings();
-            using (var requestContext = new RequestContext(requestContextSettings))
-            using (var browser = new ChromiumWebBrowser(url, browserSettings, requestContext))
-            {
-                browser.RequestHandler = _requestHandler;
-                await LoadPageAsync(browser, cancellationToken);
-                // Flushing happens before the using blocks end, so cookies set by the page reach
-                // the store while the context is still open.
-                FlushCookie();
+                var browserSettings = new BrowserSettings();
+                using (var requestContext = new RequestContext(requestContextSettings))
+                using (var browser = new ChromiumWebBrowser(url, browserSettings, requestContext))
+                {
+                    browser.RequestHandler = _requestHandler;
+                    await LoadPageAsync(browser, cancellationToken);
+                    // Flushing happens before the using blocks end, so cookies set by the page reach
+                    // the store while the context is still open.
+                    FlushCookie();
+                }
             }
-            _isDisposed = true;
+            finally
+            {
+                _isDisposed = true;
+            }
         }
         public void FlushCookie()
         {
