@@ -71,16 +71,21 @@ namespace FTM.UI.Common.CEF
             // Assumes that the token may be cancelled in order to interrupt the process. In that case,
             // a TaskCanceledException is generated with the specified CancellationToken.
 
-            cancellationToken.Register(() => tcs?.TrySetCanceled(cancellationToken));
-
-            // Declared before assignment so the lambda can unsubscribe itself.
+            // Declared before assignment so the lambdas can unsubscribe it.
             EventHandler<LoadingStateChangedEventArgs> handler = null;
+            var registration = cancellationToken.Register(() =>
+            {
+                browser.LoadingStateChanged -= handler;
+                tcs?.TrySetCanceled(cancellationToken);
+            });
+
             handler = (sender, args) =>
             {
                 //Wait for while page to finish loading not just the first frame
                 if (!args.IsLoading)
                 {
                     browser.LoadingStateChanged -= handler;
+                    registration.Dispose();
                     tcs.TrySetResult(true);
                 }
             };
