@@ -33,11 +33,11 @@ namespace FTM.UI.Common.CEF
                     request.SetHeaderByName("User-Agent", webBrowser.OverriddenUserAgent, true);
                 }
 
-                // If the URL was rewritten, the request is continued through the callback as well
-                // as by the return value.
-                if (TryUpdateUrl(request))
+                // The return value continues the request, with its URL rewritten or not, so the
+                // callback is only released.
+                using (callback)
                 {
-                    callback.Continue(true);
+                    TryUpdateUrl(request);
                 }
             }
             catch

@@ -28,10 +28,14 @@ namespace FTM.UI.Common.CEF
             try
             {
                 var webBrowser = chromiumWebBrowser as MyChromiumWebBrowser;
-                // As in the main handler, only browsers with a non-empty override get the header.
-                if (webBrowser != null && !string.IsNullOrEmpty(webBrowser.OverriddenUserAgent))
+                // As in the main handler, only browsers with a non-empty override get the header,
+                // and the callback is only released.
+                using (callback)
                 {
-                    request.SetHeaderByName("User-Agent", webBrowser.OverriddenUserAgent, true);
+                    if (webBrowser != null && !string.IsNullOrEmpty(webBrowser.OverriddenUserAgent))
+                    {
+                        request.SetHeaderByName("User-Agent", webBrowser.OverriddenUserAgent, true);
+                    }
                 }
             }
             catch

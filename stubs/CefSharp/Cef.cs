@@ -99,10 +99,7 @@ namespace CefSharp
         }
     }
 
-    public interface IRequestCallback
-    {
-        void Continue(bool allow);
-    }
+    public interface IRequestCallback : IDisposable { }
 
     public interface IResourceRequestHandler : IDisposable
     {

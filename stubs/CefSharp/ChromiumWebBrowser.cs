@@ -77,7 +77,7 @@ namespace CefSharp.OffScreen
 
         class RequestCallback : IRequestCallback
         {
-            public void Continue(bool allow) { }
+            public void Dispose() { }
         }
     }
 }
