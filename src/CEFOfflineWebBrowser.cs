@@ -76,7 +76,7 @@ namespace FTM.UI.Common.CEF
             var registration = cancellationToken.Register(() =>
             {
                 browser.LoadingStateChanged -= handler;
-                tcs?.TrySetCanceled(cancellationToken);
+                tcs.TrySetCanceled(cancellationToken);
             });
 
             handler = (sender, args) =>
