@@ -98,8 +98,8 @@ namespace FTM.UI.Common.CEF
             {
                 // For example, a search page with no query gets "?ftm=1", and one with "?name=x"
                 // gets "&ftm=1".
-                string conditionalValue = url.Query == string.Empty ? "?" : "&";
-                request.Url += conditionalValue + "ftm=1";
+                string separator = url.Query == string.Empty ? "?" : "&";
+                request.Url += separator + "ftm=1";
                 return true;
             }
 
